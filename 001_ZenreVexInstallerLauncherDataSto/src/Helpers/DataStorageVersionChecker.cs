@@ -1,0 +1,77 @@
+using ZenreVex.Installer.Launcher.DataStorage.Windows.Model;
+using Microsoft.Extensions.Configuration;
+using System.Collections.ObjectModel;
+using System.Diagnostics;
+using System.IO;
+
+namespace ZenreVex.Installer.Launcher.DataStorage.Windows.Helpers
+{
+    /// <summary>
+    /// Versionsprüfer für DataStorage.
+    /// </summary>
+    internal static class DataStorageVersionChecker
+    {
+        /// <summary>
+        /// Prüft die Version.
+        /// </summary>
+        /// <param name="path">Installationsvorlage.</param>
+        /// <returns>Model.</returns>
+        public static DataStorageVersion? Check(string path)
+        {
+            // Returns null for an empty path, a missing folder or a missing core executable.
+            // Environment variables are expanded first, and relative paths resolve against the
+            // current directory.
+            if(
+                string.IsNullOrWhiteSpace(path) ||
+                Path.GetFullPath(Environment.ExpandEnvironmentVariables(path)) is not string fullPath || 
+                !Directory.Exists(fullPath) ||
+                !File.Exists(Path.Combine(fullPath, "ZenreVex.Core.DataStorage.exe"))
+            ) { 
+                return null; 
+            }
+
+            // DataStorage Version auslesen.
+            string? version = FileVersionInfo.GetVersionInfo(Path.Combine(fullPath, "ZenreVex.Core.DataStorage.exe")).FileVersion;
+
+            // An executable without a file version is treated as no template.
+            if(string.IsNullOrWhiteSpace(version))
+            {
+                return null;
+            }
+
+            // Install.json auslesen.
+            IConfigurationRoot appSettings = new ConfigurationBuilder()
+                .SetBasePath(fullPath)
+                .AddJsonFile("appsettings.json")
+                .Build();
+
+            // "Modules:Path" comes from the template's own appsettings.json. A relative value is
+            // combined with the template folder, while an absolute value replaces it. A missing
+            // folder makes GetDirectories throw.
+            DirectoryInfo modulesDirectory = new DirectoryInfo(Path.Combine(fullPath, appSettings["Modules:Path"]!));
+            var modules = new ObservableCollection<AvailableModule>();
+            foreach(DirectoryInfo moduleDirectory in modulesDirectory.GetDirectories())
+            {
+                // Folders without a matching DLL are not listed as modules.
+                FileInfo[] files = moduleDirectory.GetFiles("ZenreVex.Modules.*.DataStorage.dll");
+
+                foreach( FileInfo file in files)
+                {
+                    var fileVersion = FileVersionInfo.GetVersionInfo(file.FullName);
+                    if (fileVersion.FileVersion == null)
+                    {
+                        // Only the first matching DLL counts. If it has no file version, the whole
+                        // folder is skipped.
+                        break;
+                    }
+
+                    modules.Add(new AvailableModule(moduleDirectory.Name, fileVersion.FileVersion));
+                    break;
+                }
+            }
+
+            // Datastorage-Model zurückgeben.
+            return new DataStorageVersion(version) { Modules = modules };
+        }
+    }
+}
