@@ -4,6 +4,7 @@ using ZenreVex.Installer.Launcher.DataStorage.Windows.Model;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Web.Administration;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Text.RegularExpressions;
 
 namespace ZenreVex.Installer.Launcher.DataStorage.Windows

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 
-using ZenreVex.Core.DataStorage.Binding;
 using ZenreVex.Installer.DataStorage.Windows.Helpers.Extensions;
 using ZenreVex.Installer.DataStorage.Windows.Model;
 

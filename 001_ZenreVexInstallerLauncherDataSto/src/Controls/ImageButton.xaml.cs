@@ -40,6 +40,41 @@ namespace ZenreVex.Installer.Launcher.DataStorage.Windows.Controls
             }
         }
 
+        public static readonly DependencyProperty ImagePathProperty = DependencyProperty.Register(
+            "ImagePath",
+            typeof(string),
+            typeof(ImageButton),
+            new FrameworkPropertyMetadata(null));
+
+        public string ImagePath
+        {
+            get => (string)GetValue(ImagePathProperty);
+            set
+            {
+                SetValue(ImagePathProperty, value);
+                OnPropertyChanged();
+            }
+        }
+
+        public static readonly DependencyProperty IsImageOnlyProperty = DependencyProperty.Register(
+            "IsImageOnly",
+            typeof(bool),
+            typeof(ImageButton),
+            new FrameworkPropertyMetadata(false));
+
+        /// <summary>
+        /// While true the text is collapsed and only the image shows.
+        /// </summary>
+        public bool IsImageOnly
+        {
+            get => (bool)GetValue(IsImageOnlyProperty);
+            set
+            {
+                SetValue(IsImageOnlyProperty, value);
+                OnPropertyChanged();
+            }
+        }
+
         /// <summary>
         /// Bubbling lets parent elements handle Click without subscribing to this control directly.
         /// </summary>

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 
-using ZenreVex.Core.DataStorage.Binding;
 using ZenreVex.Installer.DataStorage.Windows.Constants;
 using ZenreVex.Installer.DataStorage.Windows.Model;
 
