@@ -37,6 +37,14 @@ namespace ZenreVex.Installer.Tests
             Assert.Single(context.Sites);
             Assert.Equal("1.0.0.0", row.CoreVersion);
             Assert.Equal(new KeyValuePair<string, string>("Alpha", "1.0.0.0"), Assert.Single(row.ModuleVersions));
+
+            // Without a modules folder or a binding the site is still listed.
+            Directory.Delete(Path.Combine(store, "Modules"), true);
+            row.Site.Bindings.Clear();
+            context.Load();
+            row = Assert.Single(context.Sites);
+            Assert.Empty(row.ModuleVersions);
+            Assert.Equal("", row.Endpoint);
         }
 
         [Fact]

@@ -97,11 +97,14 @@ namespace ZenreVex.Installer.Tests
         {
             SiteModel row = await Install();
             row.Site.Stop();
+            row.Site.Bindings.Clear();
+            Directory.Delete(Path.Combine(row.Path!, "Modules"), true);
 
             context.ReloadSites();
 
             Assert.Same(row, Assert.Single(context.Sites));
             Assert.Equal(ObjectState.Stopped, row.State);
+            Assert.Equal("", row.Endpoint);
         }
     }
 }

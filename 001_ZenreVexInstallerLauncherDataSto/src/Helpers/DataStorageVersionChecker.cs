@@ -46,11 +46,11 @@ namespace ZenreVex.Installer.Launcher.DataStorage.Windows.Helpers
                 .Build();
 
             // "Modules:Path" comes from the template's own appsettings.json. A relative value is
-            // combined with the template folder, while an absolute value replaces it. A missing
-            // folder makes GetDirectories throw.
-            DirectoryInfo modulesDirectory = new DirectoryInfo(Path.Combine(fullPath, appSettings["Modules:Path"]!));
+            // combined with the template folder, while an absolute value replaces it. Without the
+            // entry or the folder no modules are listed.
+            DirectoryInfo? modulesDirectory = appSettings["Modules:Path"] is string modulesPath ? new DirectoryInfo(Path.Combine(fullPath, modulesPath)) : null;
             var modules = new ObservableCollection<AvailableModule>();
-            foreach(DirectoryInfo moduleDirectory in modulesDirectory.GetDirectories())
+            foreach(DirectoryInfo moduleDirectory in modulesDirectory?.Exists == true ? modulesDirectory.GetDirectories() : Array.Empty<DirectoryInfo>())
             {
                 // Folders without a matching DLL are not listed as modules.
                 FileInfo[] files = moduleDirectory.GetFiles("ZenreVex.Modules.*.DataStorage.dll");

@@ -38,9 +38,7 @@ namespace ZenreVex.Installer.Launcher.DataStorage.Windows.Helpers.Extensions
                     canUpdate = true;
             }
 
-            // Aggregate throws on an empty sequence, so a site with no bindings or no directories
-            // fails here.
-            return new SiteModel(site) { State = site.State, Name = site.Name, Endpoint = site.Bindings.Select(b => $"{b.Protocol}://{(string.IsNullOrWhiteSpace(b.Host) ? "localhost" : b.Host)}:{b.EndPoint.Port}").Aggregate((result, next) => $"{result}, {next}"), Path = paths.Aggregate((result, next) => $"{result}, {next}"), Version = version, CanUpdate = canUpdate };
+            return new SiteModel(site) { State = site.State, Name = site.Name, Endpoint = string.Join(", ", site.Bindings.Select(b => $"{b.Protocol}://{(string.IsNullOrWhiteSpace(b.Host) ? "localhost" : b.Host)}:{b.EndPoint?.Port}")), Path = paths.Aggregate((result, next) => $"{result}, {next}"), Version = version, CanUpdate = canUpdate };
         }
 
         /// <summary>

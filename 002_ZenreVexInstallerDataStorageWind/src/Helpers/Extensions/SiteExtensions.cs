@@ -48,11 +48,11 @@ namespace ZenreVex.Installer.DataStorage.Windows.Helpers.Extensions
                 IConfigurationRoot config = new ConfigurationBuilder().SetBasePath(fullCorePath).AddJsonFile("appsettings.json").Build();
 
                 // The modules folder comes from "Modules:Path" in appsettings.json, relative to
-                // the service folder.
-                string modulesPath = Path.Combine(fullCorePath, config[$"Modules:Path"]);
+                // the service folder. Without the entry or the folder no modules are listed.
+                string modulesPath = config[$"Modules:Path"] is string modulesSetting ? Path.Combine(fullCorePath, modulesSetting) : null;
 
-                DirectoryInfo directoryInfo = new(modulesPath);
-                foreach (DirectoryInfo moduleDirectoryInfo in directoryInfo.GetDirectories())
+                DirectoryInfo directoryInfo = modulesPath is null ? null : new(modulesPath);
+                foreach (DirectoryInfo moduleDirectoryInfo in directoryInfo?.Exists == true ? directoryInfo.GetDirectories() : Array.Empty<DirectoryInfo>())
                 {
                     // Only the first matching library in each module folder is read; its folder
                     // name becomes the module key.
@@ -75,9 +75,8 @@ namespace ZenreVex.Installer.DataStorage.Windows.Helpers.Extensions
 
                 Name = site.Name,
 
-                Endpoint = site.Bindings.Select(b => $"{b.Protocol}://{(string.IsNullOrWhiteSpace(b.Host) ? "localhost" : b.Host)}:{b.EndPoint.Port}")
-                                                                                .Aggregate((result, next) => result + ", " + next),
-                Path = applicationPaths.Aggregate((result, next) => result + ", " + next),
+                Endpoint = string.Join(", ", site.Bindings.Select(b => $"{b.Protocol}://{(string.IsNullOrWhiteSpace(b.Host) ? "localhost" : b.Host)}:{b.EndPoint?.Port}")),
+                Path = string.Join(", ", applicationPaths),
 
                 CoreVersion = coreVersion,
                 ModuleVersions = moduleVersions,
