@@ -37,12 +37,12 @@ namespace ZenreVex.Installer.Launcher.DataStorage.Windows.Helpers
             {
                 if (parts1.Length < i + 1)
                 {
-                    return 1;
+                    return -1;
                 }
 
                 if (parts2.Length < i + 1)
                 {
-                    return -1;
+                    return 1;
                 }
 
                 // Parts are compared as text first and only parsed when they differ.
