@@ -120,16 +120,16 @@ namespace ZenreVex.Installer.DataStorage.Windows
         public void InstallSite()
         {
             // The binding information "*:5000:" means all addresses, port 5000, no host name.
-            Site site = iisManager.Sites.Add(siteToAdd.Name, "http", $"*:{siteToAdd.Port}:", siteToAdd.Path);
+            iisManager.Sites.Add(siteToAdd.Name, "http", $"*:{siteToAdd.Port}:", siteToAdd.Path);
             Configuration appConfig = iisManager.GetApplicationHostConfiguration();
 
             // Both sections are located by the new site's name, so the name used here must match
             // the one passed to Add.
-            ConfigurationSection dbAuthSection = appConfig.GetSection("system.webServer/security/authentication/basicAuthentication", siteToAdd.Name);
-            dbAuthSection["enabled"] = true;
+            ConfigurationSection basicAuthSection = appConfig.GetSection("system.webServer/security/authentication/basicAuthentication", siteToAdd.Name);
+            basicAuthSection["enabled"] = true;
 
-            ConfigurationSection dbSection = appConfig.GetSection("system.webServer/security/authentication/windowsAuthentication", siteToAdd.Name);
-            dbSection["enabled"] = true;
+            ConfigurationSection windowsAuthSection = appConfig.GetSection("system.webServer/security/authentication/windowsAuthentication", siteToAdd.Name);
+            windowsAuthSection["enabled"] = true;
 
             iisManager.CommitChanges();
 
