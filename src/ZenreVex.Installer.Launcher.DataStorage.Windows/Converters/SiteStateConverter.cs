@@ -8,14 +8,12 @@ namespace ZenreVex.Installer.Launcher.DataStorage.Windows.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var state = ObjectState.Unknown;
             // Any value that is not an ObjectState, including null, shows as an empty string
             // rather than "unbekannt".
-            if (value is ObjectState objectState)
-                state = objectState;
-            else return string.Empty;
+            if (value is not ObjectState state)
+                return string.Empty;
 
-            var result = state switch
+            return state switch
             {
                 ObjectState.Stopped => "gestoppt",
                 ObjectState.Stopping => "wird gestoppt",
@@ -23,7 +21,6 @@ namespace ZenreVex.Installer.Launcher.DataStorage.Windows.Converters
                 ObjectState.Started => "gestartet",
                 _ => "unbekannt"
             };
-            return result;
         }
 
         /// <summary>
