@@ -1,3 +1,4 @@
+using ZenreVex.Installer.Launcher.DataStorage.Windows.Constants;
 using ZenreVex.Installer.Launcher.DataStorage.Windows.Model;
 using Microsoft.Extensions.Configuration;
 using System.Collections.ObjectModel;
@@ -25,13 +26,13 @@ namespace ZenreVex.Installer.Launcher.DataStorage.Windows.Helpers
                 string.IsNullOrWhiteSpace(path) ||
                 Path.GetFullPath(Environment.ExpandEnvironmentVariables(path)) is not string fullPath || 
                 !Directory.Exists(fullPath) ||
-                !File.Exists(Path.Combine(fullPath, "ZenreVex.Core.DataStorage.exe"))
+                !File.Exists(Path.Combine(fullPath, FileNames.DataStorageExeFileName))
             ) { 
                 return null; 
             }
 
             // DataStorage Version auslesen.
-            string? version = FileVersionInfo.GetVersionInfo(Path.Combine(fullPath, "ZenreVex.Core.DataStorage.exe")).FileVersion;
+            string? version = FileVersionInfo.GetVersionInfo(Path.Combine(fullPath, FileNames.DataStorageExeFileName)).FileVersion;
 
             // An executable without a file version is treated as no template.
             if(string.IsNullOrWhiteSpace(version))
@@ -39,10 +40,10 @@ namespace ZenreVex.Installer.Launcher.DataStorage.Windows.Helpers
                 return null;
             }
 
-            // Install.json auslesen.
+            // appsettings.json auslesen.
             IConfigurationRoot appSettings = new ConfigurationBuilder()
                 .SetBasePath(fullPath)
-                .AddJsonFile("appsettings.json")
+                .AddJsonFile(FileNames.ConfigurationFileName)
                 .Build();
 
             // "Modules:Path" comes from the template's own appsettings.json. A relative value is
