@@ -64,13 +64,13 @@ namespace ZenreVex.Installer.Launcher.DataStorage.Windows
             }
         }
 
-        private IConfiguration? configuation = null;
+        private IConfiguration? configuration = null;
         public IConfiguration? Configuration
         {
-            get { return configuation; }
+            get { return configuration; }
             set 
             { 
-                configuation = value;
+                configuration = value;
                 OnPropertyChanged(nameof(Configuration));
             }
         }
