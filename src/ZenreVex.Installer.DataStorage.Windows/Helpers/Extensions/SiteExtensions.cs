@@ -49,8 +49,8 @@ namespace ZenreVex.Installer.DataStorage.Windows.Helpers.Extensions
 
                 // The modules folder comes from "Modules:Path" in appsettings.json, relative to
                 // the service folder. Without the entry or the folder no modules are listed.
-                DirectoryInfo directoryInfo = config[$"Modules:Path"] is string modulesPath ? new(Path.Combine(fullCorePath, modulesPath)) : null;
-                foreach (DirectoryInfo moduleDirectoryInfo in directoryInfo?.Exists == true ? directoryInfo.GetDirectories() : Array.Empty<DirectoryInfo>())
+                DirectoryInfo modulesDirectoryInfo = config["Modules:Path"] is string modulesPath ? new(Path.Combine(fullCorePath, modulesPath)) : null;
+                foreach (DirectoryInfo moduleDirectoryInfo in modulesDirectoryInfo?.Exists == true ? modulesDirectoryInfo.GetDirectories() : Array.Empty<DirectoryInfo>())
                 {
                     // Only the first matching library in each module folder is read; its folder
                     // name becomes the module key.
